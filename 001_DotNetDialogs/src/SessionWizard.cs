@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Interop;
 using System.Runtime.InteropServices;
-using core;
 
 namespace DotNetDialogs
 {

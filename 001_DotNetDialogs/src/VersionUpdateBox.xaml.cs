@@ -12,7 +12,6 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Navigation;
 using System.Windows.Media.Imaging;
-using core;
 using System.Diagnostics;
 using Microsoft.Win32;
 

@@ -10,7 +10,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Interop;
 using System.Diagnostics;
 using System.Reflection;
-using DotNetDialogs.Common;
 
 namespace DotNetDialogs
 {

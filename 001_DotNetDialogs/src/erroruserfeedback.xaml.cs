@@ -1,4 +1,3 @@
-using DotNetDialogs.Common;
 using System;
 using System.Collections.Generic;
 using System.IO;
