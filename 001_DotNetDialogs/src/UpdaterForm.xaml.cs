@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -71,6 +72,22 @@ namespace DotNetDialogs
 
         public void ShowDlg()
         {
+            try
+            {
+                ShowDialog();
+            }
+            catch (Exception e)
+            {
+                // Title ends in " - Software update", so the part before '-' is the source and
+                // the part after it the log.
+                string[] titleBits = this.Title.Split('-');
+                string sSource = titleBits[0];
+                string sLog = titleBits[1];
+
+                if (!EventLog.SourceExists(sSource))
+                    EventLog.CreateEventSource(sSource, sLog);
+                EventLog.WriteEntry(sSource, e.ToString(), EventLogEntryType.Error, 234);
+            }
         }
 
         //allow form to move
