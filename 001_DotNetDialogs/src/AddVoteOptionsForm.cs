@@ -383,6 +383,10 @@ namespace DotNetDialogs
 
             options[6] = nrOfTimesVotingBox.Text;
 
+            options[7] = "false";
+            if (radioButtonNrPerAnswer.IsChecked == true)
+                options[7] = "true";
+
             options[8] = m_chosedLayoutId.ToString();
 
             // -1 marks music off; otherwise this is the position in the folder listing built in
