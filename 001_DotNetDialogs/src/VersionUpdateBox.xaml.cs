@@ -260,11 +260,17 @@ namespace DotNetDialogs
 
 
         /// <summary>
-        /// Return and Escape map to Yes and No whichever buttons are visible. In the required
-        /// variant they close with Yes or No, never OK.
+        /// In the recommended variant Return maps to Yes and Escape to No. In the required
+        /// variant, whose only button is OK, both close with OK.
         /// </summary>
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
+            if (!this.m_IsRecommendedUpdate && (e.Key == Key.Return || e.Key == Key.Escape))
+            {
+                this.OKBtn_Click(sender, e);
+                return;
+            }
+
             if (e.Key == Key.Return)
             {
                 this.yesBtn_Click(sender, e);
