@@ -115,9 +115,8 @@ namespace DotNetDialogs
                     musicComboBox.Items.Add(displayFilename);
                 }
 
-                // The player is created from its COM class id and cast to the WMPLib interface.
-                Type _type = Type.GetTypeFromCLSID(new Guid("6BF52A52-394A-11D3-B153-00C04F79FAA6"));
-                musicPlayer = (WMPLib.WindowsMediaPlayer)Activator.CreateInstance(_type); 
+                // The player is created through the WMPLib class, as AddMessageOptionsForm does.
+                musicPlayer = new WMPLib.WindowsMediaPlayer();
             }
             
             // The time-limit controls stay disabled until "show when voting is closed" is checked,

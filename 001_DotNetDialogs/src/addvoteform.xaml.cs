@@ -131,7 +131,7 @@ namespace DotNetDialogs
 
         public void RestoreFocus()
         {
-            this.BringIntoView();
+            this.Activate();
         }
 
         public void ShowDlg(bool showonlycorrectanswers)
@@ -254,7 +254,7 @@ namespace DotNetDialogs
 
         /// <summary>
         /// The arrays must hold at least 28 and 26 entries. Rows are written from slot 1 in
-        /// answersList order, and slots past the last row keep whatever the caller put there.
+        /// answersList order, and slots past the last row up to 26 are cleared.
         /// </summary>
         public void GetAnswers(ref string[] o_answers, ref bool[] o_correctIndices)
         {
@@ -286,6 +286,12 @@ namespace DotNetDialogs
                 }
 
                 i++;
+            }
+
+            for (; i <= 26; i++)
+            {
+                o_answers[i] = "";
+                o_correctIndices[i - 1] = false;
             }
 
             o_answers[27] = (answersOnRSCheckBox.IsChecked == true) ? "false" : "true";
