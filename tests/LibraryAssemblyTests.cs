@@ -13,7 +13,7 @@ namespace DotNetDialogs.Tests
     /// </summary>
     public class LibraryAssemblyTests
     {
-        static readonly string Root = FindRoot();
+        internal static readonly string Root = FindRoot();
 
         static string FindRoot()
         {
