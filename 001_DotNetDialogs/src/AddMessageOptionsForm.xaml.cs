@@ -110,6 +110,7 @@ namespace DotNetDialogs
             // with case, so ".PNG" and ".png" must match the embedded files exactly.
             MemoryStream ms = new MemoryStream();
             _thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
 
             BitmapImage image = new BitmapImage();
             image.BeginInit();

@@ -133,6 +133,7 @@ namespace DotNetDialogs
         {
             MemoryStream stream = new MemoryStream();
             _thisAssembly.GetManifestResourceStream(img).CopyTo(stream);
+            stream.Position = 0;
 
             var image = new BitmapImage();
             image.BeginInit();

@@ -121,6 +121,7 @@ namespace DotNetDialogs
         {
             MemoryStream ms = new MemoryStream();
             _thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
 
             BitmapImage bmpImg = new BitmapImage();
             bmpImg.BeginInit();

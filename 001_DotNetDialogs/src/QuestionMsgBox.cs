@@ -159,6 +159,7 @@ namespace DotNetDialogs
             // GetManifestResourceStream returns null for an unknown name, so the name must match
             // the embedded resource's full logical name.
             _thisAssembly.GetManifestResourceStream(img).CopyTo(stream);
+            stream.Position = 0;
             BitmapImage image = new BitmapImage();
             image.BeginInit();
             image.StreamSource = stream;

@@ -103,6 +103,7 @@ namespace DotNetDialogs
             MemoryStream stream = new MemoryStream();
 
             _thisAssembly.GetManifestResourceStream(img).CopyTo(stream);
+            stream.Position = 0;
             BitmapImage image = new BitmapImage();
             image.BeginInit();
             image.StreamSource = stream;

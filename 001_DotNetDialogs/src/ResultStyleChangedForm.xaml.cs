@@ -126,6 +126,7 @@ namespace DotNetDialogs
         {
             var resourceStream = new MemoryStream();
             _thisAssembly.GetManifestResourceStream(img).CopyTo(resourceStream);
+            resourceStream.Position = 0;
 
             System.Windows.Media.Imaging.BitmapImage BI = new System.Windows.Media.Imaging.BitmapImage();
 

@@ -106,6 +106,7 @@ namespace DotNetDialogs
             MemoryStream something = new MemoryStream();
 
             _thisAssembly.GetManifestResourceStream(img).CopyTo(something);
+            something.Position = 0;
             myBitmapImage.BeginInit();
             myBitmapImage.StreamSource = something;
             myBitmapImage.CacheOption = BitmapCacheOption.Default;

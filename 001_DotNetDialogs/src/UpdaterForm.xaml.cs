@@ -32,6 +32,7 @@ namespace DotNetDialogs
             
             // A missing resource name gives a null stream and throws here.
             _thisAssembly.GetManifestResourceStream(img).CopyTo(something);
+            something.Position = 0;
             myBitmapImage.BeginInit();
             myBitmapImage.StreamSource = something;
             myBitmapImage.CacheOption = BitmapCacheOption.Default;

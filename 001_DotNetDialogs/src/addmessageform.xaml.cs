@@ -62,6 +62,7 @@ namespace DotNetDialogs
         {
             MemoryStream imageStream = new MemoryStream();
             _thisAssembly.GetManifestResourceStream(img).CopyTo(imageStream);
+            imageStream.Position = 0;
 
             System.Windows.Media.Imaging.BitmapImage image = new System.Windows.Media.Imaging.BitmapImage();
             image.BeginInit();

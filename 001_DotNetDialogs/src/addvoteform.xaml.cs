@@ -85,6 +85,7 @@ namespace DotNetDialogs
             MemoryStream imageStream = new MemoryStream();
             System.IO.Stream manifestResourceStream = _thisAssembly.GetManifestResourceStream(img);
             manifestResourceStream.CopyTo(imageStream);
+            imageStream.Position = 0;
 
             System.Windows.Media.Imaging.BitmapImage image = new System.Windows.Media.Imaging.BitmapImage();
             image.BeginInit();

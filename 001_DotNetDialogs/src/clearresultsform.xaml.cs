@@ -85,6 +85,7 @@ namespace DotNetDialogs
             // A resource name that is not in the assembly returns null here, and CopyTo then
             // throws.
             _thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
 
             BitmapImage bImage = new BitmapImage();
             bImage.BeginInit();

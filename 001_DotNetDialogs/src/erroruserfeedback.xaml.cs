@@ -55,6 +55,7 @@ namespace DotNetDialogs
         {
             MemoryStream ms = new MemoryStream();
             _thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
 
             BitmapImage bImage = new BitmapImage();
             bImage.BeginInit();

@@ -68,6 +68,7 @@ namespace DotNetDialogs
             BitmapImage _imgSource;
             MemoryStream ms = new MemoryStream();
             _thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
             _imgSource = new BitmapImage();
             _imgSource.BeginInit();
             _imgSource.StreamSource = ms;

@@ -85,6 +85,7 @@ namespace DotNetDialogs
         {
             MemoryStream pngMemStream = new MemoryStream();
             _thisAssembly.GetManifestResourceStream(img).CopyTo(pngMemStream);
+            pngMemStream.Position = 0;
 
             BitmapImage imageSource = new BitmapImage();
             imageSource.BeginInit();

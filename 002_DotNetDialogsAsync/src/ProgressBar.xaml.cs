@@ -64,6 +64,7 @@ namespace DotNetDialogsAsync
             // Resource names take the form namespace.folder.file; with a wrong name
             // GetManifestResourceStream returns null and this line throws.
             thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
 
             BitmapImage src = new BitmapImage();
             src.BeginInit();

@@ -58,6 +58,7 @@ namespace DotNetDialogsAsync
             // A wrong resource name makes GetManifestResourceStream return null and this line
             // throw.
             thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
 
             BitmapImage src = new BitmapImage();
             src.BeginInit();
