@@ -303,8 +303,10 @@ namespace DotNetDialogs
             //if 0 -> unlimited 
             if (radioButtonSpecificNumberOfMessages.IsChecked == true)
             {
-                // The count is passed on as typed. "0" stands for unlimited.
-                options[(int)MessagesOptions.messagesAmount] = nrOfMessages.Text;
+                // A whole number is passed on as typed, and anything else as the box's default
+                // "1", so SetOptions can read it back. "0" stands for unlimited.
+                int amount;
+                options[(int)MessagesOptions.messagesAmount] = Int32.TryParse(nrOfMessages.Text, out amount) ? nrOfMessages.Text : "1";
             }
             else
             {
@@ -328,7 +330,8 @@ namespace DotNetDialogs
         private void backBtn_Click(object sender, RoutedEventArgs e)
         {
             rActionCode = ActionDlg.AddMessageForm;
-            musicPlayer.controls.stop();
+            if (musicPlayer != null)
+                musicPlayer.controls.stop();
             this.Close();
         }
 
@@ -346,14 +349,16 @@ namespace DotNetDialogs
         private void saveBtn_Click(object sender, RoutedEventArgs e)
         {
             rActionCode = ActionDlg.SaveSettings;
-            musicPlayer.controls.stop();
+            if (musicPlayer != null)
+                musicPlayer.controls.stop();
             this.Close();
         }
 
         private void closeBtn_Click(object sender, RoutedEventArgs e)
         {
             rActionCode = ActionDlg.Cancel;
-            musicPlayer.controls.stop();
+            if (musicPlayer != null)
+                musicPlayer.controls.stop();
             this.Close();
         }
 
@@ -507,7 +512,8 @@ namespace DotNetDialogs
         /// </summary>
         private void pauseBtn_Click(object sender, RoutedEventArgs e)
         {
-            musicPlayer.controls.stop();
+            if (musicPlayer != null)
+                musicPlayer.controls.stop();
         }
 
         /// <summary>
@@ -515,7 +521,8 @@ namespace DotNetDialogs
         /// </summary>
         private void musicComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            musicPlayer.controls.stop();
+            if (musicPlayer != null)
+                musicPlayer.controls.stop();
         }
 
         private void saveBorder_MouseEnter(object sender, MouseEventArgs e)
@@ -567,7 +574,8 @@ namespace DotNetDialogs
         private void correctAnswersBtn_Click(object sender, RoutedEventArgs e)
         {
             rActionCode = ActionDlg.AddMessageForm;
-            musicPlayer.controls.stop();
+            if (musicPlayer != null)
+                musicPlayer.controls.stop();
             this.Close();
         }
     }
