@@ -295,7 +295,7 @@ namespace DotNetDialogs
                 o_correctIndices[i - 1] = false;
             }
 
-            o_answers[27] = (answersOnRSCheckBox.IsChecked == true) ? "false" : "true";
+            o_answers[27] = (answersOnRSCheckBox.IsChecked == true) ? "true" : "false";
 
             if (m_bshowOnlyCorrectAnswers)
             {
