@@ -102,9 +102,11 @@ namespace DotNetDialogs
                     name = name.Substring(0, name.LastIndexOf(".exe") + 4);
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                name = string.Format("ERROR: An exception of type: {0} occurred in method: {1} in the following module: {2}", ex.GetType(), ex.TargetSite, this.GetType());
+                // Without a readable registry entry the links go to explorer.exe, which opens them
+                // in the default browser.
+                name = "explorer.exe";
             }
             finally
             {
@@ -233,11 +235,12 @@ namespace DotNetDialogs
         }
 
         /// <summary>
-        /// Enter acts as Start and Backspace as Back. Backspace closes the dialog with Cancel.
+        /// Enter acts as Start while Start is enabled, and Backspace as Back. Backspace closes the
+        /// dialog with Cancel.
         /// </summary>
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && this.startBorder.IsEnabled)
             {
                 this.startBtn_Click(sender, e);
             }
