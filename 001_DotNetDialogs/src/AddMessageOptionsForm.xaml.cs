@@ -156,11 +156,18 @@ namespace DotNetDialogs
                 string sLog = titleBits[1];
                 string msg = e.ToString();
 
-                if (!EventLog.SourceExists(sSource))
+                try
                 {
-                    EventLog.CreateEventSource(sSource, sLog);
+                    if (!EventLog.SourceExists(sSource))
+                    {
+                        EventLog.CreateEventSource(sSource, sLog);
+                    }
+                    EventLog.WriteEntry(sSource, msg, EventLogEntryType.Error, 234);
                 }
-                EventLog.WriteEntry(sSource, msg, EventLogEntryType.Error, 234);
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 
@@ -268,11 +275,18 @@ namespace DotNetDialogs
                 string sLog = titleBits[1];
                 string msg = e.ToString();
 
-                if (!EventLog.SourceExists(sSource))
+                try
                 {
-                    EventLog.CreateEventSource(sSource, sLog);
+                    if (!EventLog.SourceExists(sSource))
+                    {
+                        EventLog.CreateEventSource(sSource, sLog);
+                    }
+                    EventLog.WriteEntry(sSource, msg, EventLogEntryType.Error, 234);
                 }
-                EventLog.WriteEntry(sSource, msg, EventLogEntryType.Error, 234);
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 
@@ -498,11 +512,18 @@ namespace DotNetDialogs
                 string sLog = titleBits[1];
                 string msg = ex.ToString();
 
-                if (!EventLog.SourceExists(sSource))
+                try
                 {
-                    EventLog.CreateEventSource(sSource, sLog);
+                    if (!EventLog.SourceExists(sSource))
+                    {
+                        EventLog.CreateEventSource(sSource, sLog);
+                    }
+                    EventLog.WriteEntry(sSource, msg, EventLogEntryType.Error, 234);
                 }
-                EventLog.WriteEntry(sSource, msg, EventLogEntryType.Error, 234);
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 

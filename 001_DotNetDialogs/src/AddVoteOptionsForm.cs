@@ -184,11 +184,18 @@ namespace DotNetDialogs
                 String str3 = caughtException.ToString();
                 // Creating an event source needs administrator rights. The first error logged on a
                 // machine registers the source.
-                if (!EventLog.SourceExists(functionName))
+                try
                 {
-                    EventLog.CreateEventSource(functionName, str4);
+                    if (!EventLog.SourceExists(functionName))
+                    {
+                        EventLog.CreateEventSource(functionName, str4);
+                    }
+                    EventLog.WriteEntry(functionName, str3, EventLogEntryType.Error, 0xea);
                 }
-                EventLog.WriteEntry(functionName, str3, EventLogEntryType.Error, 0xea);
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 
@@ -308,11 +315,18 @@ namespace DotNetDialogs
                 String functionName = strArray[0];
                 String str4 = strArray[1];
                 String str3 = caughtException.ToString();
-                if (!EventLog.SourceExists(functionName))
+                try
                 {
-                    EventLog.CreateEventSource(functionName, str4);
+                    if (!EventLog.SourceExists(functionName))
+                    {
+                        EventLog.CreateEventSource(functionName, str4);
+                    }
+                    EventLog.WriteEntry(functionName, str3, EventLogEntryType.Error, 0xea);
                 }
-                EventLog.WriteEntry(functionName, str3, EventLogEntryType.Error, 0xea);
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 
@@ -576,11 +590,18 @@ namespace DotNetDialogs
                 String functionName = strArray[0];
                 String str4 = strArray[1];
                 String str3 = other.ToString();
-                if (!EventLog.SourceExists(functionName))
+                try
                 {
-                    EventLog.CreateEventSource(functionName, str4);
+                    if (!EventLog.SourceExists(functionName))
+                    {
+                        EventLog.CreateEventSource(functionName, str4);
+                    }
+                    EventLog.WriteEntry(functionName, str3, EventLogEntryType.Error, 0xea);
                 }
-                EventLog.WriteEntry(functionName, str3, EventLogEntryType.Error, 0xea);
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 

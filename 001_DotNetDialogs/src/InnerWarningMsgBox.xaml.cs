@@ -127,9 +127,16 @@ namespace DotNetDialogs
 
                string sEvent = ex.ToString();
            
-                if (!EventLog.SourceExists(sSource))
-                    EventLog.CreateEventSource(sSource, sLog);
-                EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                try
+                {
+                    if (!EventLog.SourceExists(sSource))
+                        EventLog.CreateEventSource(sSource, sLog);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 

@@ -163,10 +163,17 @@ namespace DotNetDialogs
                 string sSource = sSourceAndLog[0];
                 string sLog = sSourceAndLog[1];
                 string sEvent = ex.ToString();
-                if (!EventLog.SourceExists(sSource))
-                    EventLog.CreateEventSource(sSource, sLog);
+                try
+                {
+                    if (!EventLog.SourceExists(sSource))
+                        EventLog.CreateEventSource(sSource, sLog);
 
-                EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
             #endregion
         }
@@ -201,10 +208,17 @@ namespace DotNetDialogs
                 string sSource = sSourceAndLog[0];
                 string sLog = sSourceAndLog[1];
                 string sEvent = ex.ToString();
-                if (!EventLog.SourceExists(sSource))
-                    EventLog.CreateEventSource(sSource, sLog);
+                try
+                {
+                    if (!EventLog.SourceExists(sSource))
+                        EventLog.CreateEventSource(sSource, sLog);
 
-                EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
         #region -> Event handlers

@@ -216,10 +216,17 @@ namespace DotNetDialogs
                 string source = tempTitle[0];
                 string logName = tempTitle[1];
                 string message = ex.ToString();
-                if (!EventLog.SourceExists(source))
-                    EventLog.CreateEventSource(source, logName);
+                try
+                {
+                    if (!EventLog.SourceExists(source))
+                        EventLog.CreateEventSource(source, logName);
 
-                EventLog.WriteEntry(source, message, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(source, message, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
                 
             }
         }

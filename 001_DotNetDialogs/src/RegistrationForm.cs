@@ -132,10 +132,17 @@ namespace DotNetDialogs
                 string source = tempTitle1[0];
                 string logName = tempTitle1[1];
                 string message = e.ToString();
-                if (!EventLog.SourceExists(source))
-                    EventLog.CreateEventSource(source, logName);
+                try
+                {
+                    if (!EventLog.SourceExists(source))
+                        EventLog.CreateEventSource(source, logName);
 
-                EventLog.WriteEntry(source, message, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(source, message, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 

@@ -107,12 +107,19 @@ namespace DotNetDialogs
 
                 // CreateEventSource needs administrative rights, and SourceExists may need them to
                 // search every log.
-                if (!System.Diagnostics.EventLog.SourceExists(sSource))
+                try
                 {
-                    System.Diagnostics.EventLog.CreateEventSource(sSource, sLog);
+                    if (!System.Diagnostics.EventLog.SourceExists(sSource))
+                    {
+                        System.Diagnostics.EventLog.CreateEventSource(sSource, sLog);
+                    }
+                    System.Diagnostics.EventLog.WriteEntry(sSource, sEvent,
+                                  System.Diagnostics.EventLogEntryType.Error, 234);
                 }
-                System.Diagnostics.EventLog.WriteEntry(sSource, sEvent,
-                              System.Diagnostics.EventLogEntryType.Error, 234);
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 

@@ -116,12 +116,19 @@ namespace DotNetDialogs
 
                 String logMessage = e.ToString();
 
-                if (!System.Diagnostics.EventLog.SourceExists(logName))
+                try
                 {
-                    System.Diagnostics.EventLog.CreateEventSource(logName, sourceName);
+                    if (!System.Diagnostics.EventLog.SourceExists(logName))
+                    {
+                        System.Diagnostics.EventLog.CreateEventSource(logName, sourceName);
+                    }
+                    System.Diagnostics.EventLog.WriteEntry(logName,
+                        logMessage, System.Diagnostics.EventLogEntryType.Error, 234);
                 }
-                System.Diagnostics.EventLog.WriteEntry(logName,
-                    logMessage, System.Diagnostics.EventLogEntryType.Error, 234);
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
 
         }

@@ -85,9 +85,16 @@ namespace DotNetDialogs
                 string sSource = titleBits[0];
                 string sLog = titleBits[1];
 
-                if (!EventLog.SourceExists(sSource))
-                    EventLog.CreateEventSource(sSource, sLog);
-                EventLog.WriteEntry(sSource, e.ToString(), EventLogEntryType.Error, 234);
+                try
+                {
+                    if (!EventLog.SourceExists(sSource))
+                        EventLog.CreateEventSource(sSource, sLog);
+                    EventLog.WriteEntry(sSource, e.ToString(), EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 

@@ -223,9 +223,16 @@ namespace DotNetDialogs
                 string log = sb[1];
                 string eMesssage = ex.ToString();
 
-                if (!EventLog.SourceExists(source))
-                    EventLog.CreateEventSource(source, log);
-                EventLog.WriteEntry(source, eMesssage, EventLogEntryType.Error, 234);
+                try
+                {
+                    if (!EventLog.SourceExists(source))
+                        EventLog.CreateEventSource(source, log);
+                    EventLog.WriteEntry(source, eMesssage, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
         #endregion

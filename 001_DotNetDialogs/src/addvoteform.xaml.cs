@@ -167,11 +167,18 @@ namespace DotNetDialogs
                 string sLog = titleTag[1];
                 string sEvent = e.ToString();
 
-                if (!EventLog.SourceExists(sSource))
-                    EventLog.CreateEventSource(sSource, sLog);
+                try
+                {
+                    if (!EventLog.SourceExists(sSource))
+                        EventLog.CreateEventSource(sSource, sLog);
 
-                // 234 is the event ID written with every entry from this form.
-                EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                    // 234 is the event ID written with every entry from this form.
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 
@@ -246,10 +253,17 @@ namespace DotNetDialogs
                 string sLog = titleTag[1];
                 string sEvent = e.ToString();
 
-                if (!EventLog.SourceExists(sSource))
-                    EventLog.CreateEventSource(sSource, sLog);
+                try
+                {
+                    if (!EventLog.SourceExists(sSource))
+                        EventLog.CreateEventSource(sSource, sLog);
 
-                EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 
@@ -549,10 +563,17 @@ namespace DotNetDialogs
                 string sLog = titleTag[1];
                 string sEvent = e1.ToString();
 
-                if (!EventLog.SourceExists(sSource))
-                    EventLog.CreateEventSource(sSource, sLog);
+                try
+                {
+                    if (!EventLog.SourceExists(sSource))
+                        EventLog.CreateEventSource(sSource, sLog);
 
-                EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 
@@ -609,10 +630,17 @@ namespace DotNetDialogs
                 string sLog = titleTag[1];
                 string sEvent = e1.ToString();
 
-                if (!EventLog.SourceExists(sSource))
-                    EventLog.CreateEventSource(sSource, sLog);
+                try
+                {
+                    if (!EventLog.SourceExists(sSource))
+                        EventLog.CreateEventSource(sSource, sLog);
 
-                EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 

@@ -112,10 +112,17 @@ namespace DotNetDialogs
                 var sLog = fields[1];
                 var sEvent = e.ToString();
 
-                if (!EventLog.SourceExists(sSource))
-                    EventLog.CreateEventSource(sSource, sLog);
+                try
+                {
+                    if (!EventLog.SourceExists(sSource))
+                        EventLog.CreateEventSource(sSource, sLog);
 
-                EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
         }
 

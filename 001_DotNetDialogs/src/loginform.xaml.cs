@@ -127,12 +127,19 @@ namespace DotNetDialogs
                 string sLog = strAppSource[1];
                 string sEvent = ex.ToString();
 
-                if (!EventLog.SourceExists(sSource))
+                try
                 {
-                    EventLog.CreateEventSource(sSource, sLog);
-                }
+                    if (!EventLog.SourceExists(sSource))
+                    {
+                        EventLog.CreateEventSource(sSource, sLog);
+                    }
 
-                EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A new source needs administrator rights; without them nothing is logged.
+                }
             }
 
         }
