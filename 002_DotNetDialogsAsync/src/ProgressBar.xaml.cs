@@ -204,61 +204,67 @@ namespace DotNetDialogsAsync
                     data = null;
                     NetworkStream stream = client.GetStream();
                     int readbytes;
-                    // Loop to receive all the data sent by the client.
-                    while ((readbytes = stream.Read(bytes, 0, bytes.Length)) != 0)
+                    try
                     {
-                        data = null;
-                        data = Encoding.ASCII.GetString(bytes, 0, readbytes);
-                        //Stop install, abort thread ad close window
-                        if (data.Contains("stop"))
+                        // Loop to receive all the data sent by the client.
+                        while ((readbytes = stream.Read(bytes, 0, bytes.Length)) != 0)
                         {
-                            stop = false;
-                            this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync.Abort(); }));
-                            this.Dispatcher.Invoke(new Action(() => { Close(); }));
-                            // Skips the echo; the client is still closed below and the outer loop
-                            // then ends.
-                            break;
-                        }
-                        if (data.Contains("hide"))
-                        {
-                            this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync.Abort(); }));
-                            this.Dispatcher.Invoke(new Action(() => { Hide(); }));
-                            // Ends this connection without an echo, but the listener keeps
-                            // accepting, so later messages still update the hidden window.
-                            break;
-                        }
-                        else
-                        {
-
-                            //Split origin data into tokens
-                            int cProgress;
-                            // Format is text[,progress]. For example, "Copying files,40" sets the
-                            // label to "Copying files" and the bar to at least 40. Text with its
-                            // own comma is cut there, and a non-numeric second token throws.
-                            string[] msgTokens = data.Split(',');
-                            //Only text
-                            if (msgTokens.Length <= 1)
-                                cProgress = 0;
+                            data = null;
+                            data = Encoding.ASCII.GetString(bytes, 0, readbytes);
+                            //Stop install, abort thread ad close window
+                            if (data.Contains("stop"))
+                            {
+                                stop = false;
+                                this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync?.Abort(); }));
+                                this.Dispatcher.Invoke(new Action(() => { Close(); }));
+                                // Skips the echo; the client is still closed below and the outer loop
+                                // then ends.
+                                break;
+                            }
+                            if (data.Contains("hide"))
+                            {
+                                this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync?.Abort(); }));
+                                this.Dispatcher.Invoke(new Action(() => { Hide(); }));
+                                // Ends this connection without an echo, but the listener keeps
+                                // accepting, so later messages still update the hidden window.
+                                break;
+                            }
                             else
-                                cProgress = Convert.ToInt32(msgTokens[1]);
-
-                            this.Dispatcher.Invoke(() =>
                             {
-                                return this.msgLabel.Text = msgTokens[0];
-                            });
 
-                            // The bar only moves forward: at 60, a message with 40 leaves it at
-                            // 60. Text alone gives 0 and leaves it unchanged.
-                            this.Dispatcher.Invoke(() =>
-                            {
-                                return this.progressBar1.Value =
-                                (this.progressBar1.Value < cProgress) ? cProgress : progressBar1.Value;
-                            });
+                                //Split origin data into tokens
+                                int cProgress;
+                                // Format is text[,progress]. For example, "Copying files,40" sets the
+                                // label to "Copying files" and the bar to at least 40. Text with its
+                                // own comma is cut there, and a non-numeric second token counts as 0.
+                                string[] msgTokens = data.Split(',');
+                                //Only text
+                                if (msgTokens.Length <= 1 || !Int32.TryParse(msgTokens[1], out cProgress))
+                                    cProgress = 0;
+
+                                this.Dispatcher.Invoke(() =>
+                                {
+                                    return this.msgLabel.Text = msgTokens[0];
+                                });
+
+                                // The bar only moves forward: at 60, a message with 40 leaves it at
+                                // 60. Text alone gives 0 and leaves it unchanged.
+                                this.Dispatcher.Invoke(() =>
+                                {
+                                    return this.progressBar1.Value =
+                                    (this.progressBar1.Value < cProgress) ? cProgress : progressBar1.Value;
+                                });
+                            }
+                            // Send back a response.
+                            Byte[] msg = System.Text.Encoding.ASCII.GetBytes(data);
+                            // Echoes the received text back as the acknowledgement.
+                            stream.Write(msg, 0, msg.Length);
                         }
-                        // Send back a response.
-                        Byte[] msg = System.Text.Encoding.ASCII.GetBytes(data);
-                        // Echoes the received text back as the acknowledgement.
-                        stream.Write(msg, 0, msg.Length);
+                    }
+                    catch (IOException)
+                    {
+                        // A client that resets or drops its connection ends only that
+                        // connection, and the listener goes on accepting.
                     }
                     // Shutdown and end connection
                     client.Close();

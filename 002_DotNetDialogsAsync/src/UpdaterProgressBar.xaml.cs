@@ -193,62 +193,68 @@ namespace DotNetDialogsAsync
                     data = null;
                     NetworkStream stream = client.GetStream();
                     int readbytes;
-                    // Loop to receive all the data sent by the client.
-                    while ((readbytes = stream.Read(bytes, 0, bytes.Length)) != 0)
+                    try
                     {
-                        data = null;
-                        data = System.Text.Encoding.ASCII.GetString(bytes, 0, readbytes);
-                        //Stop install, abort thread ad close window
-                        if (data.Contains("stop"))
+                        // Loop to receive all the data sent by the client.
+                        while ((readbytes = stream.Read(bytes, 0, bytes.Length)) != 0)
                         {
-                            // Any message containing "stop" lands here, checked before hide; the
-                            // echo is skipped and the listener ends.
-                            stop = false;
-                            this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync.Abort(); }));
-                            this.Dispatcher.Invoke(new Action(() => { Close(); }));
-                            break;
-                        }
-                        if (data.Contains("hide"))
-                        {
-                            // Hides without an echo; the listener keeps accepting further
-                            // messages.
-                            this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync.Abort(); }));
-                            this.Dispatcher.Invoke(new Action(() => { Hide(); }));
-                            break;
-                        }
-                        else
-                        {
+                            data = null;
+                            data = System.Text.Encoding.ASCII.GetString(bytes, 0, readbytes);
+                            //Stop install, abort thread ad close window
+                            if (data.Contains("stop"))
+                            {
+                                // Any message containing "stop" lands here, checked before hide; the
+                                // echo is skipped and the listener ends.
+                                stop = false;
+                                this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync?.Abort(); }));
+                                this.Dispatcher.Invoke(new Action(() => { Close(); }));
+                                break;
+                            }
+                            if (data.Contains("hide"))
+                            {
+                                // Hides without an echo; the listener keeps accepting further
+                                // messages.
+                                this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync?.Abort(); }));
+                                this.Dispatcher.Invoke(new Action(() => { Hide(); }));
+                                break;
+                            }
+                            else
+                            {
        
 
-                            //Split origin data into tokens
-                            int cProgress;
-                            // text[,progress], e.g. "Downloading,75" shows "Downloading" with the
-                            // bar at least 75. A non-numeric second token throws.
-                            string[] msgTokens = data.Split(',');
+                                //Split origin data into tokens
+                                int cProgress;
+                                // text[,progress], e.g. "Downloading,75" shows "Downloading" with the
+                                // bar at least 75. A non-numeric second token counts as 0.
+                                string[] msgTokens = data.Split(',');
 
-                            //Only text
-                            if (msgTokens.Length <= 1)
-                                cProgress = 0;
-                            else
-                                cProgress =  Convert.ToInt32(msgTokens[1]);
+                                //Only text
+                                if (msgTokens.Length <= 1 || !Int32.TryParse(msgTokens[1], out cProgress))
+                                    cProgress = 0;
 
-                            this.Dispatcher.Invoke(() =>
-                            {
-                                return this.msgLabel.Text = msgTokens[0];
-                            });
+                                this.Dispatcher.Invoke(() =>
+                                {
+                                    return this.msgLabel.Text = msgTokens[0];
+                                });
 
-                            // Forward only: a lower value, or text without one (0), leaves the bar
-                            // where it is.
-                            this.Dispatcher.Invoke(() =>
-                            {
-                                return this.progressBar1.Value =
-                                (this.progressBar1.Value < cProgress) ? cProgress : progressBar1.Value;
-                            });
+                                // Forward only: a lower value, or text without one (0), leaves the bar
+                                // where it is.
+                                this.Dispatcher.Invoke(() =>
+                                {
+                                    return this.progressBar1.Value =
+                                    (this.progressBar1.Value < cProgress) ? cProgress : progressBar1.Value;
+                                });
+                            }
+                            // Send back a response.
+                            Byte[] msg = System.Text.Encoding.ASCII.GetBytes(data);
+                            // Echoes the received text back as the acknowledgement.
+                            stream.Write(msg, 0, msg.Length);
                         }
-                        // Send back a response.
-                        Byte[] msg = System.Text.Encoding.ASCII.GetBytes(data);
-                        // Echoes the received text back as the acknowledgement.
-                        stream.Write(msg, 0, msg.Length);
+                    }
+                    catch (IOException)
+                    {
+                        // A client that resets or drops its connection ends only that
+                        // connection, and the listener goes on accepting.
                     }
                     // Shutdown and end connection
                     client.Close();
