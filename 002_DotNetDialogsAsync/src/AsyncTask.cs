@@ -91,7 +91,8 @@ namespace DotNetDialogsAsync
         /// </summary>
         public void SetProgressBar()
         {
-            // Calls SetProgress directly, so this must come in on the window's UI thread.
+            // SetProgress hands the change to the window's UI thread, so while ShowProgressBar
+            // blocks, another thread may call this.
             if (pProgressBar != null)
                 pProgressBar.SetProgress(50);
         }

@@ -25,6 +25,7 @@ namespace DotNetDialogsAsync
         /// </summary>
         private static Thread SocketThread;
         private static Thread UpdateProgressAsync;
+        private TcpListener server;
 
         /// <summary>
         /// parameters needs at least three entries: [0] is only checked for being empty, [1] is the
@@ -123,6 +124,11 @@ namespace DotNetDialogsAsync
             finally
             {
                 Close();
+                // However the window closed, its animation ends and its port is freed for the
+                // next window.
+                UpdateProgressAsync.Abort();
+                if (server != null)
+                    server.Stop();
             }
         }
 
@@ -138,13 +144,16 @@ namespace DotNetDialogsAsync
         }
 
         /// <summary>
-        /// Touches the control directly, so only the UI thread may call this; the animation thread
-        /// keeps stepping from this value.
+        /// Marshalled to the UI thread like UpdateMsg, so any thread may call it; the animation
+        /// thread keeps stepping from this value.
         /// </summary>
         public void SetProgress(int iProgress)
         {
-            this.progressBar1.Value = iProgress;
-            this.progressBar1.InvalidateVisual();
+            this.Dispatcher.Invoke(() =>
+            {
+                this.progressBar1.Value = iProgress;
+                this.progressBar1.InvalidateVisual();
+            });
         }
 
         /// <summary>
@@ -181,7 +190,6 @@ namespace DotNetDialogsAsync
         private void Listener()
         {
             Regex regex = new Regex("^[0-9]+$");
-            TcpListener server = null;
             try
             {
                 // A non-numeric DEFAULT_PORT throws FormatException, which the SocketException
@@ -271,9 +279,10 @@ namespace DotNetDialogsAsync
                 }
 
             }
-            catch (SocketException ex)
+            catch (Exception ex) when (ex is SocketException || ex is InvalidOperationException)
             {
                 // Socket errors, such as the port already being in use, are shown in the label.
+                // So is an accept after ShowDlg stopped the listener while a client was connected.
                 this.Dispatcher.Invoke(() =>
                 {
                     return this.msgLabel.Text = ex.ToString();

@@ -21,6 +21,7 @@ namespace DotNetDialogsAsync
         Assembly thisAssembly = null;
         private static Thread SocketThread;
         private static Thread UpdateProgressAsync;
+        private TcpListener server;
 
         /// <summary>
         /// Same parameters as ProgressBar: at least three entries, with [0] checked only for
@@ -113,6 +114,11 @@ namespace DotNetDialogsAsync
             finally
             {
                 Close();
+                // However the window closed, its animation ends and its port is freed for the
+                // next window.
+                UpdateProgressAsync.Abort();
+                if (server != null)
+                    server.Stop();
             }
         }
 
@@ -170,7 +176,6 @@ namespace DotNetDialogsAsync
         private void Listener()
         {
             Regex regex = new Regex("^[0-9]+$");
-            TcpListener server = null;
             try
             {
                 // Fixed here, unlike ProgressBar. If both windows listen on the same port, the
@@ -261,9 +266,10 @@ namespace DotNetDialogsAsync
                 }
 
             }
-            catch (SocketException)
+            catch (Exception ex) when (ex is SocketException || ex is InvalidOperationException)
             {
-                // Here socket errors end the listener without any message shown.
+                // Here socket errors end the listener without any message shown, as does an
+                // accept after ShowDlg stopped the listener while a client was connected.
                 server.Stop();
             }
             finally
