@@ -23,21 +23,21 @@ namespace DotNetDialogs.Tests
             return dir.FullName;
         }
 
-        static Assembly Library(string folder, string name)
+        static Assembly Library(string name)
         {
             string configuration = typeof(LibraryAssemblyTests).Assembly
                 .GetCustomAttribute<AssemblyConfigurationAttribute>()!.Configuration;
-            return Assembly.LoadFrom(Path.Combine(Root, folder, "src", "bin", configuration, "net48", name + ".dll"));
+            return Assembly.LoadFrom(Path.Combine(Root, name, "bin", configuration, "net48", name + ".dll"));
         }
 
         [Theory]
-        [InlineData("001_DotNetDialogs", "DotNetDialogs")]
-        [InlineData("002_DotNetDialogsAsync", "DotNetDialogsAsync")]
-        public void EveryImageTheSourceLoadsIsEmbedded(string folder, string name)
+        [InlineData("DotNetDialogs")]
+        [InlineData("DotNetDialogsAsync")]
+        public void EveryImageTheSourceLoadsIsEmbedded(string name)
         {
-            Assembly library = Library(folder, name);
+            Assembly library = Library(name);
             var literal = new Regex("\"(" + Regex.Escape(name) + @"\.[\w.-]+\.png)""", RegexOptions.IgnoreCase);
-            var loaded = Directory.GetFiles(Path.Combine(Root, folder, "src"), "*.cs")
+            var loaded = Directory.GetFiles(Path.Combine(Root, name), "*.cs")
                 .SelectMany(file => literal.Matches(File.ReadAllText(file)).Select(m => m.Groups[1].Value))
                 .Distinct()
                 .ToList();
@@ -52,11 +52,11 @@ namespace DotNetDialogs.Tests
             string Read(Assembly library, string type, string property) =>
                 (string)library.GetType(type, true)!.GetProperty(property)!.GetValue(null)!;
 
-            Assembly dialogs = Library("001_DotNetDialogs", "DotNetDialogs");
+            Assembly dialogs = Library("DotNetDialogs");
             Assert.False(string.IsNullOrWhiteSpace(Read(dialogs, "DotNetDialogs.Properties.Resources", "PRODUCT_NAME")));
             Assert.True(Uri.IsWellFormedUriString(Read(dialogs, "DotNetDialogs.Properties.Resources", "TIPS"), UriKind.Absolute));
 
-            Assembly async = Library("002_DotNetDialogsAsync", "DotNetDialogsAsync");
+            Assembly async = Library("DotNetDialogsAsync");
             int port = int.Parse(Read(async, "DotNetDialogsAsync.Properties.Resources", "DEFAULT_PORT"));
             Assert.InRange(port, 1, 65535);
             Assert.NotEqual(15000, port);

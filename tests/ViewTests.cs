@@ -19,7 +19,7 @@ namespace DotNetDialogs.Tests
         [InlineData("UpdaterForm.xaml")]
         public void EveryControlShowsTextAndEveryButtonHasASize(string view)
         {
-            XElement window = XDocument.Load(Path.Combine(LibraryAssemblyTests.Root, "001_DotNetDialogs", "src", view)).Root!;
+            XElement window = XDocument.Load(Path.Combine(LibraryAssemblyTests.Root, "DotNetDialogs", view)).Root!;
             string? Attribute(XElement element, string name) => (string?)element.Attribute(name);
             var elements = window.Descendants().ToList();
 
