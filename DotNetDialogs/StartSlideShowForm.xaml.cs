@@ -41,7 +41,7 @@ namespace DotNetDialogs
         /// title prefix, [3] tip link, [4] highlight colour, [6] show-tip flag. A zero PPHandle
         /// leaves the dialog unowned.
         /// </summary>
-        public StartSlideShowForm(ref String[] parameters, nint PPHandle)
+        public StartSlideShowForm(ref String[] parameters, IntPtr PPHandle)
         {
             InitializeComponent();
 			//set window handle for windows management

@@ -36,7 +36,7 @@ namespace DotNetDialogs
         /// parameters must hold at least four entries: [0] running dir, [1] brand colour, [2] title
         /// prefix, [3] highlight colour. A zero PPHandle leaves the dialog unowned.
         /// </summary>
-        public StopSessionMsgBox(ref String[] parameters, nint PPHandle)
+        public StopSessionMsgBox(ref String[] parameters, IntPtr PPHandle)
         {
             InitializeComponent();
 			//Control window handle
