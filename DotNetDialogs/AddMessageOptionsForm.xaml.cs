@@ -243,16 +243,16 @@ namespace DotNetDialogs
                 PreSelectLayout(layoutId);
 
                 //options[(int)MessagesOptions.musicId] 
-                int selMusicpId = Convert.ToInt32(options[(int)MessagesOptions.musicId]);
+                int musicSelectedIndex = Convert.ToInt32(options[(int)MessagesOptions.musicId]);
                 // musicId is an index into the combo box, whose items follow the order of the .mp3
                 // files found at construction. -1 means no music.
-                if (selMusicpId != -1)
+                if (musicSelectedIndex != -1)
                 {
                     // EnableMusicControls selects item 0 when nothing is selected, and then the
                     // stored index replaces it. Setting the index also raises SelectionChanged,
                     // which stops the player.
                     EnableMusicControls(true);
-                    musicComboBox.SelectedIndex = selMusicpId;
+                    musicComboBox.SelectedIndex = musicSelectedIndex;
                     playMusicBox.IsChecked = true;
                 }
 

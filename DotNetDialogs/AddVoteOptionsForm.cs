@@ -177,20 +177,19 @@ namespace DotNetDialogs
                 // Title is set in the constructor as parameters[2] + " - Add Vote Settings", so a
                 // prefix "Vote" splits into event source "Vote " and log " Add Vote Settings",
                 // spaces included. A prefix that itself contains '-' shifts both parts.
-                String str5 = this.Title;
-                var strArray = str5.Split(new Char[] { '-' });
-                String functionName = strArray[0];
-                String str4 = strArray[1];
-                String str3 = caughtException.ToString();
+                string[] titleBits = this.Title.Split('-');
+                string sSource = titleBits[0];
+                string sLog = titleBits[1];
+                string sEvent = caughtException.ToString();
                 // Creating an event source needs administrator rights. The first error logged on a
                 // machine registers the source.
                 try
                 {
-                    if (!EventLog.SourceExists(functionName))
+                    if (!EventLog.SourceExists(sSource))
                     {
-                        EventLog.CreateEventSource(functionName, str4);
+                        EventLog.CreateEventSource(sSource, sLog);
                     }
-                    EventLog.WriteEntry(functionName, str3, EventLogEntryType.Error, 0xea);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
                 }
                 catch (System.Security.SecurityException)
                 {
@@ -298,30 +297,29 @@ namespace DotNetDialogs
                 languageComboBox.SelectedIndex = Convert.ToInt32(options[10]);
 
                 //checkCorrectAnswers
-                for (int i3 = 0; i3 < correctAnswers.Length; i3++)
+                for (int i = 0; i < correctAnswers.Length; i++)
                 {
-                    if (correctAnswers[i3] == true)
+                    if (correctAnswers[i] == true)
                     {
                         CorrectAnswersOnResultSlide.IsChecked = true;
                         radioButtonVotingPossible.IsChecked = true;
-                        correctLabel.Content += " " + m_alphabet[i3];
+                        correctLabel.Content += " " + m_alphabet[i];
                     }
                 }
             }
             catch (Exception caughtException)
             {
-                String str5 = this.Title;
-                var strArray = str5.Split(new Char[] { '-' });
-                String functionName = strArray[0];
-                String str4 = strArray[1];
-                String str3 = caughtException.ToString();
+                string[] titleBits = this.Title.Split('-');
+                string sSource = titleBits[0];
+                string sLog = titleBits[1];
+                string sEvent = caughtException.ToString();
                 try
                 {
-                    if (!EventLog.SourceExists(functionName))
+                    if (!EventLog.SourceExists(sSource))
                     {
-                        EventLog.CreateEventSource(functionName, str4);
+                        EventLog.CreateEventSource(sSource, sLog);
                     }
-                    EventLog.WriteEntry(functionName, str3, EventLogEntryType.Error, 0xea);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
                 }
                 catch (System.Security.SecurityException)
                 {
@@ -576,27 +574,26 @@ namespace DotNetDialogs
         {
             try
             {
-                string n = (string)musicComboBox.SelectedItem;
-                n = n.Replace(" ", "_");
-                n = n + ".mp3";
-                string fullPathString = m_runningDir + n;
+                string musicFileName = (string)musicComboBox.SelectedItem;
+                musicFileName = musicFileName.Replace(" ", "_");
+                musicFileName = musicFileName + ".mp3";
+                string fullPathString = m_runningDir + musicFileName;
                 musicPlayer.URL = fullPathString;
                 musicPlayer.controls.play();
             }
             catch (Exception other)
             {
-                String str5 = this.Title;
-                var strArray = str5.Split(new Char[] { '-' });
-                String functionName = strArray[0];
-                String str4 = strArray[1];
-                String str3 = other.ToString();
+                string[] titleBits = this.Title.Split('-');
+                string sSource = titleBits[0];
+                string sLog = titleBits[1];
+                string sEvent = other.ToString();
                 try
                 {
-                    if (!EventLog.SourceExists(functionName))
+                    if (!EventLog.SourceExists(sSource))
                     {
-                        EventLog.CreateEventSource(functionName, str4);
+                        EventLog.CreateEventSource(sSource, sLog);
                     }
-                    EventLog.WriteEntry(functionName, str3, EventLogEntryType.Error, 0xea);
+                    EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
                 }
                 catch (System.Security.SecurityException)
                 {

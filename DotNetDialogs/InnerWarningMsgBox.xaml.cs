@@ -121,9 +121,9 @@ namespace DotNetDialogs
                // The title is productName + " - Inner warning", so "Acme" gives source "Acme " and
                // log " Inner warning", spaces included. A product name with its own '-' splits at
                // its first dash instead.
-               string[] buffer = this.Title.Split('-');
-               string sSource = buffer[0];
-               string sLog = buffer[1];
+               string[] titleBits = this.Title.Split('-');
+               string sSource = titleBits[0];
+               string sLog = titleBits[1];
 
                string sEvent = ex.ToString();
            

@@ -128,9 +128,9 @@ namespace DotNetDialogs
             }
             catch (Exception e)
             {
-                string[] tempTitle1 = Title.Split('-');
-                string source = tempTitle1[0];
-                string logName = tempTitle1[1];
+                string[] tempTitle = Title.Split('-');
+                string source = tempTitle[0];
+                string logName = tempTitle[1];
                 string message = e.ToString();
                 try
                 {
@@ -161,12 +161,12 @@ namespace DotNetDialogs
                 // Runs synchronously, so the calling thread waits for the download.
                 using (WebClient client = new WebClient())
                 {
-                  string url = client.DownloadString("http://freegeoip.net/json/");
+                  string reply = client.DownloadString("http://freegeoip.net/json/");
                   // Takes the second comma-separated field, then its value after ':', and keeps
                   // the first run of letters. For a reply starting
                   // {"ip":"x","country_code":"DE",... that field is "country_code":"DE" and the
                   // result is DE. A different field order yields a different value.
-                  string[] lastStringArray = url.Split(',')[1].Split(':');
+                  string[] lastStringArray = reply.Split(',')[1].Split(':');
                     Regex regex = new Regex("[a-zA-Z]+");
                     Match lastMatch = regex.Match(lastStringArray[1]);
                     // Without any letters the literal "isocode" is stored.
@@ -174,12 +174,12 @@ namespace DotNetDialogs
                     else { userData[4] = "isocode"; }
                 }
             }
-            catch (Exception test)
+            catch (Exception ex)
             {
                 // On any failure, including a reply too short to index, the error text is shown
                 // and userData[4] keeps what it held before, such as the message passed to
                 // ShowDlg.
-                MessageBox.Show(test.ToString());
+                MessageBox.Show(ex.ToString());
             }
         }
         #endregion

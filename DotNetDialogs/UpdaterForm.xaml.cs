@@ -28,13 +28,13 @@ namespace DotNetDialogs
         private System.Windows.Media.Imaging.BitmapImage LoadAssemblyImage(string img)
         {
             BitmapImage myBitmapImage = new BitmapImage();
-            MemoryStream something = new MemoryStream();
+            MemoryStream ms = new MemoryStream();
             
             // A missing resource name gives a null stream and throws here.
-            _thisAssembly.GetManifestResourceStream(img).CopyTo(something);
-            something.Position = 0;
+            _thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
             myBitmapImage.BeginInit();
-            myBitmapImage.StreamSource = something;
+            myBitmapImage.StreamSource = ms;
             myBitmapImage.CacheOption = BitmapCacheOption.Default;
             myBitmapImage.EndInit();
             myBitmapImage.Freeze();

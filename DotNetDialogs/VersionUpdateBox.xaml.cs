@@ -218,16 +218,16 @@ namespace DotNetDialogs
             {
                 // Source and log come from the title split on '-'. "Prefix - Required update"
                 // gives source "Prefix " and log " Required update".
-                string[] sb = (this.Title).Split('-');
-                string source = sb[0];
-                string log = sb[1];
-                string eMesssage = ex.ToString();
+                string[] titleBits = this.Title.Split('-');
+                string source = titleBits[0];
+                string log = titleBits[1];
+                string eMessage = ex.ToString();
 
                 try
                 {
                     if (!EventLog.SourceExists(source))
                         EventLog.CreateEventSource(source, log);
-                    EventLog.WriteEntry(source, eMesssage, EventLogEntryType.Error, 234);
+                    EventLog.WriteEntry(source, eMessage, EventLogEntryType.Error, 234);
                 }
                 catch (System.Security.SecurityException)
                 {

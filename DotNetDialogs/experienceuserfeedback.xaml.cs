@@ -96,9 +96,9 @@ namespace DotNetDialogs
             {
                 // A title of "Poll - What do you think" gives source "Poll " and log " What do you
                 // think". A hyphen inside the product name shifts both.
-                string[] ev = this.Title.Split('-');
-                string sSource = ev[0];
-                string sLog = ev[1];
+                string[] titleBits = this.Title.Split('-');
+                string sSource = titleBits[0];
+                string sLog = titleBits[1];
                 string sEvent = e.ToString();
 
                 try

@@ -113,22 +113,22 @@ namespace DotNetDialogs
             Regex regex = new Regex("[ ]{2,}", options);
             try
             {
-                string[] sel = benefits[0].Split('\n');
-                for (int x = 0; x < sel.Length; x++)
+                string[] freeBenefits = benefits[0].Split('\n');
+                for (int x = 0; x < freeBenefits.Length; x++)
                 {
-                    sel[x] = Regex.Replace(sel[x], @"\s+", " ");
+                    freeBenefits[x] = Regex.Replace(freeBenefits[x], @"\s+", " ");
                 }
-                sizeFreeLbl.Content = sel[0].Replace("+", "");
+                sizeFreeLbl.Content = freeBenefits[0].Replace("+", "");
                 sizeFreeImg.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.enable.png");
                 designFreeImg.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.disable.png");
                 codeFreeImg.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.disable.png");
                 accessFreeImg.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.disable.png");
                 accessPreviousResultsImg.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.disable.png");
 
-                string[] data = benefits[1].Split('\n');
-                for (int x = 0; x < data.Length; x++)
+                string[] upgradeBenefits = benefits[1].Split('\n');
+                for (int x = 0; x < upgradeBenefits.Length; x++)
                 {
-                    data[x] = Regex.Replace(data[x], @"\s+", " ");
+                    upgradeBenefits[x] = Regex.Replace(upgradeBenefits[x], @"\s+", " ");
                 }
                 sizeUpgradeImg.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.enable.png");
                 designUpgradeImg.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.enable.png");
@@ -144,9 +144,9 @@ namespace DotNetDialogs
             {
            		// Also reached when benefits is short or an icon resource is missing, in which
            		// case the dialog never appears. The title split works as in the feedback dialog.
-           		string[] ev = this.Title.Split('-');
-                string sSource = ev[0];
-                string sLog = ev[1];
+           		string[] titleBits = this.Title.Split('-');
+                string sSource = titleBits[0];
+                string sLog = titleBits[1];
                 string sEvent = e.ToString();
 
                 try

@@ -127,15 +127,15 @@ namespace DotNetDialogs
         public void ShowDlg(ref string[] msg)
         {
             string[] strList = msg[0].Split(stringSeparators, StringSplitOptions.None);
-            for (int iii = 0; iii < strList.Length; iii++)
+            for (int i = 0; i < strList.Length; i++)
             {
-                if (iii + 1 == strList.Length - 1)
+                if (i + 1 == strList.Length - 1)
                 {
-                    msgTextBlock.Inlines.Add(new Run(strList[iii]));
+                    msgTextBlock.Inlines.Add(new Run(strList[i]));
                 }
                 else
                 {
-                    msgTextBlock.Inlines.Add(new Run(strList[iii] + @"."));
+                    msgTextBlock.Inlines.Add(new Run(strList[i] + @"."));
                     msgTextBlock.Inlines.Add(new LineBreak());
                 }
             }
