@@ -48,7 +48,7 @@ namespace DotNetDialogs
 
             // With the host window as owner, CenterOwner places the dialog over it and keeps the
             // dialog above it while open.
-            if (!(PPHandle == System.IntPtr.Zero))
+            if (PPHandle != System.IntPtr.Zero)
             {
                 WindowInteropHelper helper = new WindowInteropHelper(this);
                 helper.Owner = PPHandle;
@@ -151,8 +151,8 @@ namespace DotNetDialogs
                 voteMethodsContent.Content = Convert.ToInt32(sessionData[3]) == 1 && Convert.ToInt32(sessionData[4]) == 1 ? "Internet & SMS" : Convert.ToInt32(sessionData[3]) == 1 ? "Internet" : "SMS";
                 responseCodeTelContent.Content = sessionData[6];
                 responseWebsiteContent.Content = sessionData[7];
-                anonymousMsgContent.Content = toAdverb(sessionData[8]);
-                filterMsgContent.Content = toWord(sessionData[9]);
+                anonymousMsgContent.Content = toYesNo(sessionData[8]);
+                filterMsgContent.Content = toApprovalMode(sessionData[9]);
             }
             catch (Exception ex)
             {
@@ -178,7 +178,7 @@ namespace DotNetDialogs
             #endregion
         }
 
-        private string toWord(string i)
+        private string toApprovalMode(string i)
         {
             // "0" means manual approval and any other integer means automatic. Non-integer text
             // throws, and SetSessionData's handler logs it.
@@ -188,7 +188,7 @@ namespace DotNetDialogs
                 return "Automatically";
         }
 
-        private string toAdverb(string i)
+        private string toYesNo(string i)
         {
             // "0" maps to "No" and any other integer to "Yes".
             if (Int32.Parse(i) == 0)
@@ -402,8 +402,7 @@ namespace DotNetDialogs
                 // the result as a refresh.
                 if (l != "" && l != " ")
                 {
-                    string llink = l;
-                    var defaultBrowser = new ProcessStartInfo(_defaultBrowserPath, llink);
+                    var defaultBrowser = new ProcessStartInfo(_defaultBrowserPath, l);
                     var browserProcess = new Process();
                     browserProcess.StartInfo = defaultBrowser;
                     // Redirecting standard error requires UseShellExecute to be false. The link is

@@ -191,7 +191,7 @@ namespace DotNetDialogs
                 m_bshowOnlyCorrectAnswers = showonlycorrectanswers;
                 // Slot 27 carries the checkbox state as the string "true". Any other value leaves
                 // the box unchecked.
-                answersOnRSCheckBox.IsChecked = i_answers[27] == "true" ? true : false;
+                answersOnRSCheckBox.IsChecked = i_answers[27] == "true";
                 bool answersExists = false;
 
                 if (i_answers[0] != "")
@@ -290,7 +290,7 @@ namespace DotNetDialogs
                     o_answers[i] = txtBox.Text;
                     // The correct flag comes from the Tag of the second Image in the row. "off"
                     // means not correct, and any other tag counts as correct.
-                    o_correctIndices[i - 1] = elementsImg.ElementAt(1).Tag.ToString().Equals("off") ? false : true;
+                    o_correctIndices[i - 1] = !elementsImg.ElementAt(1).Tag.ToString().Equals("off");
                     if (txtBox.Text == m_answerText)
                     {
                         // A placeholder row goes out as an empty answer and is never reported as
@@ -763,7 +763,7 @@ namespace DotNetDialogs
         /// </summary>
         private bool CheckForAmountOfAnswers()
         {
-            bool enoughtAnswersExist = false;
+            bool tooFewAnswers = false;
             int answerIndex = 1;
             List<string> allAnswers = new List<string>();
             foreach (Border answer in answersList)
@@ -781,9 +781,9 @@ namespace DotNetDialogs
             }
             if (allAnswers.Count < 2)
             {
-                enoughtAnswersExist = true;
+                tooFewAnswers = true;
             }
-            return enoughtAnswersExist;
+            return tooFewAnswers;
         }
 
         /// <summary>

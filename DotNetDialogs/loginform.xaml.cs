@@ -390,8 +390,7 @@ namespace DotNetDialogs
         /// </summary>
         private System.Windows.Media.Brush ConvertHexToSWM(string hex)
         {
-            var rewFromString = converter.ConvertFromString(hex);
-            return (System.Windows.Media.Brush)rewFromString;
+            return (System.Windows.Media.Brush)converter.ConvertFromString(hex);
         }
     }
 }

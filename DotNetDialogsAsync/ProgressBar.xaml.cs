@@ -199,17 +199,16 @@ namespace DotNetDialogsAsync
                 IPAddress localAddr = IPAddress.Parse("127.0.0.1");
                 server = new TcpListener(localAddr, port);
                 server.Start();
-                // True means keep accepting; only a stop message sets it false.
-                bool stop = true;
+                // Only a stop message ends the listening loop.
+                bool listening = true;
                 // Buffer for reading data
                 Byte[] bytes = new Byte[512];
                 String data = null;
                 // Enter the listening loop
-                while (stop)
+                while (listening)
                 {
                     // Perform a blocking call to accept requests.
                     TcpClient client = server.AcceptTcpClient();
-                    data = null;
                     NetworkStream stream = client.GetStream();
                     int readbytes;
                     try
@@ -217,12 +216,11 @@ namespace DotNetDialogsAsync
                         // Loop to receive all the data sent by the client.
                         while ((readbytes = stream.Read(bytes, 0, bytes.Length)) != 0)
                         {
-                            data = null;
                             data = Encoding.ASCII.GetString(bytes, 0, readbytes);
                             //Stop install, abort thread ad close window
                             if (data.Contains("stop"))
                             {
-                                stop = false;
+                                listening = false;
                                 this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync?.Abort(); }));
                                 this.Dispatcher.Invoke(new Action(() => { Close(); }));
                                 // Skips the echo; the client is still closed below and the outer loop

@@ -185,17 +185,16 @@ namespace DotNetDialogsAsync
                 IPAddress localAddr = IPAddress.Parse("127.0.0.1");
                 server = new TcpListener(localAddr, port);
                 server.Start();
-                // True means keep accepting; only a stop message clears it.
-                bool stop = true;
+                // Only a stop message ends the listening loop.
+                bool listening = true;
                 // Buffer for reading data
                 Byte[] bytes = new Byte[512];
                 String data = null;
                 // Enter the listening loop
-                while (stop)
+                while (listening)
                 {
                     // Perform a blocking call to accept requests.
                     TcpClient client = server.AcceptTcpClient();
-                    data = null;
                     NetworkStream stream = client.GetStream();
                     int readbytes;
                     try
@@ -203,14 +202,13 @@ namespace DotNetDialogsAsync
                         // Loop to receive all the data sent by the client.
                         while ((readbytes = stream.Read(bytes, 0, bytes.Length)) != 0)
                         {
-                            data = null;
                             data = System.Text.Encoding.ASCII.GetString(bytes, 0, readbytes);
                             //Stop install, abort thread ad close window
                             if (data.Contains("stop"))
                             {
                                 // Any message containing "stop" lands here, checked before hide; the
                                 // echo is skipped and the listener ends.
-                                stop = false;
+                                listening = false;
                                 this.Dispatcher.Invoke(new Action(() => { UpdateProgressAsync?.Abort(); }));
                                 this.Dispatcher.Invoke(new Action(() => { Close(); }));
                                 break;
