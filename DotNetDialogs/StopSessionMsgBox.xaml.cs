@@ -84,12 +84,12 @@ namespace DotNetDialogs
         private BitmapImage LoadAssemblyImage(string img)
         {
             BitmapImage myBitmapImage = new BitmapImage();
-            MemoryStream something = new MemoryStream();
+            MemoryStream ms = new MemoryStream();
 
-            _thisAssembly.GetManifestResourceStream(img).CopyTo(something);
-            something.Position = 0;
+            _thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
             myBitmapImage.BeginInit();
-            myBitmapImage.StreamSource = something;
+            myBitmapImage.StreamSource = ms;
             myBitmapImage.CacheOption = BitmapCacheOption.Default;
             myBitmapImage.EndInit();
             myBitmapImage.Freeze();
@@ -111,18 +111,18 @@ namespace DotNetDialogs
             {
 				//Log event in event viewer if anything fails.
                 String[] splitTitle = Title.Split('-');
-                String logName = splitTitle[0];
-                String sourceName = splitTitle[1];
+                String sourceName = splitTitle[0];
+                String logName = splitTitle[1];
 
                 String logMessage = e.ToString();
 
                 try
                 {
-                    if (!System.Diagnostics.EventLog.SourceExists(logName))
+                    if (!System.Diagnostics.EventLog.SourceExists(sourceName))
                     {
-                        System.Diagnostics.EventLog.CreateEventSource(logName, sourceName);
+                        System.Diagnostics.EventLog.CreateEventSource(sourceName, logName);
                     }
-                    System.Diagnostics.EventLog.WriteEntry(logName,
+                    System.Diagnostics.EventLog.WriteEntry(sourceName,
                         logMessage, System.Diagnostics.EventLogEntryType.Error, 234);
                 }
                 catch (System.Security.SecurityException)
