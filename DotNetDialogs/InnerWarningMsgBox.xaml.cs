@@ -91,14 +91,14 @@ namespace DotNetDialogs
      
         private BitmapImage LoadAssemblyImage(string img)
         {
-            MemoryStream _img = new MemoryStream();
+            MemoryStream ms = new MemoryStream();
             // This throws if the resource name is not found, because the lookup returns null.
-            _thisAssembly.GetManifestResourceStream(img).CopyTo(_img);
-            _img.Position = 0;
+            _thisAssembly.GetManifestResourceStream(img).CopyTo(ms);
+            ms.Position = 0;
 
             BitmapImage bitmap = new BitmapImage();
             bitmap.BeginInit();
-            bitmap.StreamSource = _img;
+            bitmap.StreamSource = ms;
             bitmap.CacheOption = BitmapCacheOption.Default;
             bitmap.EndInit(); //Bitmap is ready to use and will not be changed in the future
             // Freezing needs the bitmap fully loaded, hence the copy into memory.

@@ -176,7 +176,7 @@ namespace DotNetDialogs
             AllInThisborder.Background = (Brush)converter.ConvertFromString("#F7F7F8");
             AllInThisBorderEffect.Color = (Color)ColorConverter.ConvertFromString("#F7F7F8");
             AllBorder.Background = (Brush)converter.ConvertFromString("#F7F7F8");
-            AllBorderEffect.Color = (Color)ColorConverter.ConvertFromString("#F7F7F8"); ;
+            AllBorderEffect.Color = (Color)ColorConverter.ConvertFromString("#F7F7F8");
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace DotNetDialogs
 
             languageComboBox.SelectedIndex = Convert.ToInt32(parameters[5]);
 
-            if (!(m_runningDir == ""))
+            if (m_runningDir != "")
             {
                 LogoImage.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.logo.png");
                 flagsImg.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.flags-icon.png");
@@ -84,7 +84,7 @@ namespace DotNetDialogs
         {
             foreach (string sLang in System.Text.RegularExpressions.Regex.Split(supportedLanguages, @"\r"))
             {
-                if (!(sLang == ""))
+                if (sLang != "")
                     languageComboBox.Items.Add(sLang);
             }
         }

@@ -48,7 +48,7 @@ namespace DotNetDialogs
             m_runningDir = parameters[0];           
             
             // The logo loads only when parameters[0] is not empty.
-            if(!(m_runningDir == ""))
+            if(m_runningDir != "")
             {
                 LogoImage.Source = LoadAssemblyImage("DotNetDialogs._res_dotnet.logo.png");
 

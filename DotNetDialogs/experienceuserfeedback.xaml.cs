@@ -157,7 +157,6 @@ namespace DotNetDialogs
             // Clean-up previous
             for (int i = 0; i < _userRating; i++)
             {
-                btn = null;
                 DependencyObject o = System.Windows.Media.VisualTreeHelper.GetChild((sender as ToggleButton).Parent, i);
                 btn = o as ToggleButton;
 
@@ -168,13 +167,10 @@ namespace DotNetDialogs
             int childIndex = Int32.Parse((sender as ToggleButton).Tag.ToString());
             _userRating = childIndex;
 
-            System.Windows.Media.VisualTreeHelper.GetChildrenCount((sender as ToggleButton).Parent);
-
             // Clicking an already checked star toggles it off. This loop re-checks it, since the
             // clicked star is the last of the first N.
             for (int i = 0; i < _userRating; i++)
             {
-                btn = null;
                 DependencyObject o = System.Windows.Media.VisualTreeHelper.GetChild((sender as ToggleButton).Parent, i);
                 btn = o as ToggleButton;
 
