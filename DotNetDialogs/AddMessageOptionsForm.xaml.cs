@@ -131,7 +131,6 @@ namespace DotNetDialogs
         {
             if (showGobackBtn == false)
             {
-                backBtn.Visibility = Visibility.Hidden;
                 backBtn.Visibility = Visibility.Collapsed;
                 CloseImgBtn.Visibility = Visibility.Visible;
                 ApplyAllCheckBox.Visibility = Visibility.Visible;

@@ -152,7 +152,6 @@ namespace DotNetDialogs
             // Backspace.
             if (showGobackBtn == false)
             {
-                backBtn.Visibility = Visibility.Collapsed;
                 backBtn.Visibility = Visibility.Hidden;
                 CloseImgBtn.Visibility = Visibility.Visible;
                 ApplyAllCheckBox.Visibility = Visibility.Visible;

@@ -447,7 +447,6 @@ namespace DotNetDialogs
 
         protected void txtAnswers_LostFocus(object sender, EventArgs e)
         {
-            int i = 0;
             foreach (Border answer in answersList)
             {
                 Grid grid = (Grid)answer.Child;
@@ -465,13 +464,11 @@ namespace DotNetDialogs
 
                     break;
                 }
-                i++;
             }
         }
 
         protected void txtAnswers_GotFocus(object sender, EventArgs e)
         {
-            int i = 0;
             foreach (Border answer in answersList)
             {
                 Grid grid = (Grid)answer.Child;
@@ -487,7 +484,6 @@ namespace DotNetDialogs
                     }
                     break;
                 }
-                i++;
             }
         }
 
@@ -579,7 +575,6 @@ namespace DotNetDialogs
 
         private void correctImg_Click(object sender, RoutedEventArgs e)
         {
-            int i = 0;
             foreach (Border answer in answersList)
             {
                 Grid grid = (Grid)answer.Child;
@@ -605,7 +600,6 @@ namespace DotNetDialogs
 
                     break;
                 }
-                i++;
             }
         }
 
@@ -681,7 +675,6 @@ namespace DotNetDialogs
 
                 answerIndex++;
             }
-            answerIndex = 0;
 
             for (int i = 0; i < emptyAnswerIndices.Count; i++)
             {
@@ -764,7 +757,6 @@ namespace DotNetDialogs
         private bool CheckForAmountOfAnswers()
         {
             bool tooFewAnswers = false;
-            int answerIndex = 1;
             List<string> allAnswers = new List<string>();
             foreach (Border answer in answersList)
             {
@@ -777,7 +769,6 @@ namespace DotNetDialogs
                         allAnswers.Add(txtBox.Text);
                     }
                 }
-                answerIndex++;
             }
             if (allAnswers.Count < 2)
             {
