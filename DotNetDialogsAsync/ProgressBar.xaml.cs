@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.IO;
-using System.Text.RegularExpressions;
 using System.Net.Sockets;
 using System.Net;
 using System.Text;
@@ -115,7 +114,6 @@ namespace DotNetDialogsAsync
             try
             {
                 //Inicializa la venta y muestra la visual
-                InitializeComponent();
                 this.ShowDialog();
             }
             catch (Exception)
@@ -189,7 +187,6 @@ namespace DotNetDialogsAsync
         /// </summary>
         private void Listener()
         {
-            Regex regex = new Regex("^[0-9]+$");
             try
             {
                 // A non-numeric DEFAULT_PORT throws FormatException, which the SocketException

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.IO;
-using System.Text.RegularExpressions;
 using System.Net.Sockets;
 using System.Net;
 using System.Text;
@@ -175,7 +174,6 @@ namespace DotNetDialogsAsync
         /// </summary>
         private void Listener()
         {
-            Regex regex = new Regex("^[0-9]+$");
             try
             {
                 // Fixed here, unlike ProgressBar. If both windows listen on the same port, the
