@@ -206,7 +206,7 @@ namespace DotNetDialogs
                 }
 
                 // Slots 1 to 26 hold answers A to Z, and slot 0 holds the question.
-                for (int i = 1; i < 27; i++)
+                for (int i = 1; i <= MAX_VOTE_ANSWERS; i++)
                 {
                     if (i_answers[i] != "")
                     {
@@ -218,7 +218,7 @@ namespace DotNetDialogs
                 if (answersExists)
                 {
                     voteTitle.Text = i_answers[0];
-                    for (int i = 1; i < 27; i++)
+                    for (int i = 1; i <= MAX_VOTE_ANSWERS; i++)
                     {
                         if (i_answers[i] != "")
                         {
@@ -303,7 +303,7 @@ namespace DotNetDialogs
                 i++;
             }
 
-            for (; i <= 26; i++)
+            for (; i <= MAX_VOTE_ANSWERS; i++)
             {
                 o_answers[i] = "";
                 o_correctIndices[i - 1] = false;
