@@ -64,7 +64,7 @@ namespace DotNetDialogs
             BrandComponents();
 
             // ShowDlg splits this title on '-' to name the event log, so the prefix must not
-            // contain '-'. A prefix of "Vote" gives log "Vote " and source " Start slide show".
+            // contain '-'. A prefix of "Vote" gives source "Vote " and log " Start slide show".
             Title = parameters[2] + @" - Start slide show";
 
             m_runningDir = parameters[0];

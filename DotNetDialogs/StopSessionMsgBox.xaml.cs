@@ -52,7 +52,7 @@ namespace DotNetDialogs
             //branding components
             BrandComponents();
             _thisAssembly = GetType().Assembly;
-            // ShowDlg splits this title on '-' for the log and source names, so the prefix must
+            // ShowDlg splits this title on '-' for the source and log names, so the prefix must
             // not contain '-'.
             Title = parameters[2] + @" - Stop session";
 
